@@ -1,0 +1,85 @@
+using System.Management;
+using System.Net.Http.Json;
+using System.Security.Cryptography;
+using KaizenModel;
+using Polly;
+using Polly.CircuitBreaker;
+using Polly.Retry;
+using System.Text;
+using System.Text.Json;
+
+namespace ObmeTor
+{
+    public static partial class LicUtilityCl
+    {
+
+        /// <summary>
+        /// Only HttpRequestException is retried; JSON or timeout failures propagate straight to the
+        /// caller.
+        /// </summary>
+        static async Task<string> GetLicenseResultAsync(string baseUrl, string apiPath, string requestJson)
+        {
+            string euDual_lblResult = string.Empty;
+            try
+            {
+                // Waits 2, 4 and 8 seconds between attempts (2^1, 2^2, 2^3), so one call makes at
+                // most four attempts over about 14 seconds plus request time.
+                AsyncRetryPolicy retryPolicyMandatoryPolicyactivator = Policy.Handle<HttpRequestException>().WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)));
+
+                AsyncCircuitBreakerPolicy circuitBreakerPolicyTypeId = Policy.Handle<HttpRequestException>().CircuitBreakerAsync(
+      exceptionsAllowedBeforeBreaking: 5, durationOfBreak: TimeSpan.FromSeconds(30));
+
+                // Retry is the outer policy, so every attempt passes through the breaker and an
+                // open breaker's rejection reaches the retry loop.
+                var combinedPolicyBreaker = retryPolicyMandatoryPolicyactivator.WrapAsync(circuitBreakerPolicyTypeId);
+
+                euDual_lblResult = await combinedPolicyBreaker.ExecuteAsync(() => PostForResponseResultAsync(baseUrl + apiPath, requestJson));
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+
+            return euDual_lblResult;
+        }
+
+        static async Task<string> PostForResponseResultAsync(string requestUrl, string requestJson)
+        {
+            string responseResult = string.Empty;
+            using (HttpClient httpclientLoad = new HttpClient())
+            {
+                var content = new StringContent(requestJson, Encoding.UTF8, "application/json");
+                HttpResponseMessage response = await httpclientLoad.PostAsync(requestUrl, content);
+                // A non-success status throws nothing, so it is not retried and the caller gets an
+                // empty string.
+                if (response.IsSuccessStatusCode)
+                {
+                    responseResult = (await response.Content.ReadFromJsonAsync<AzureResp>()).ResponseResult;
+                }
+            }
+
+            return responseResult;
+        }
+
+        static async Task<AzureResp> GetAzureModelResp(string baseUrl, string apiPath, string requestJson)
+        {
+            AsyncRetryPolicy retryPolicy = Policy.Handle<HttpRequestException>().WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)));
+
+            AsyncCircuitBreakerPolicy circuitBreakerPolicy = Policy.Handle<HttpRequestException>().CircuitBreakerAsync(
+      exceptionsAllowedBeforeBreaking: 5, durationOfBreak: TimeSpan.FromSeconds(30));
+
+            var combinedPolicy = retryPolicy.WrapAsync(circuitBreakerPolicy);
+
+            AzureResp res = await combinedPolicy.ExecuteAsync(async () =>
+            {
+                var content = new StringContent(requestJson, Encoding.UTF8, "application/json");
+                HttpResponseMessage response = await new HttpClient().PostAsync(baseUrl + apiPath, content);
+                // The body is parsed whatever the status code, so an error response must also
+                // deserialize as AzureResp or this attempt throws.
+                return await response.Content.ReadFromJsonAsync<AzureResp>();
+            });
+
+            return res;
+        }
+    }
+}
