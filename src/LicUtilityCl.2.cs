@@ -142,6 +142,8 @@ namespace ObmeTor
             return first + second;
         }
 
+        private static nint[] ParallelInvokeGetOwner;
+
         /// <summary>
         /// The position in this array is the lookup key. Index 0 is the folder lookup, 1 is path
         /// combining, 2 is directory creation and 3 is concatenation, so reordering entries changes
@@ -344,6 +346,13 @@ namespace ObmeTor
             }
 
             /// <summary>
+            /// The base-constructor slot: object's constructor has nothing to run.
+            /// </summary>
+            private static void RandomizedStringEqualityComparerSerializationHeaderRecord(object instance)
+            {
+            }
+
+            /// <summary>
             /// This is an exponential-delay helper. Seconds(Power(2, 3)) gives an 8 second
             /// TimeSpan.
             /// </summary>
@@ -416,6 +425,18 @@ namespace ObmeTor
 
             private static nint[] FunctionTable;
 
+            /// <summary>
+            /// Fills FunctionTable in MathTable's layout: index 0 power, index 1 seconds.
+            /// </summary>
+            private unsafe static void IndexOfAnyexceptionQ()
+            {
+                DelayFunctions<T>.FunctionTable = new nint[]
+                {
+                    (nint)(delegate*<double, double, double>)(&Power),
+                    (nint)(delegate*<double, TimeSpan>)(&Seconds)
+                };
+            }
+
             private static double Power(double a, double b)
             {
                 return System.Math.Pow(a, b);
@@ -446,6 +467,13 @@ namespace ObmeTor
                 };
             }
 
+            /// <summary>
+            /// The base-constructor slot: object's constructor has nothing to run.
+            /// </summary>
+            private static void TypeFormatGetNextArgType(object instance)
+            {
+            }
+
             private static nint[] HandlerTable;
 
             private static RequestStateMachine TemplateMachine;
@@ -467,6 +495,16 @@ namespace ObmeTor
 
             private static nint[] SecondaryTable;
 
+            private unsafe static void NullReferenceExceptionWinWindows()
+            {
+                RequestScope.SecondaryTable = new nint[]
+                {
+                    (nint)(delegate*<AsyncTaskMethodBuilder<string>>)(&CreateBuilder),
+                    (nint)(delegate*<ref AsyncTaskMethodBuilder<string>, ref RequestStateMachine, void>)(&StartMachine),
+                    (nint)(delegate*<ref AsyncTaskMethodBuilder<string>, Task<string>>)(&GetTask)
+                };
+            }
+
             [StructLayout(LayoutKind.Auto)]
             private partial struct RequestStateMachine : IAsyncStateMachine
             {
@@ -481,6 +519,11 @@ namespace ObmeTor
                 private TaskAwaiter<HttpResponseMessage> ResponseAwaiter;
                 private TaskAwaiter<AzureResp> ResultAwaiter;
                 private static nint[] StepTable;
+
+                public void SetStateMachine(IAsyncStateMachine stateMachine)
+                {
+                    Builder.SetStateMachine(stateMachine);
+                }
 
                 private static void BeginReadResponse(ref int nextStep, ref int leaveStep, ref int resumeStep, Exception caught, ref int state, ref RequestScope scope, 
                         ref object boxed, ref StringContent content, ref TaskAwaiter<HttpResponseMessage> responseAwaiter, ref HttpResponseMessage response, 

@@ -43,6 +43,13 @@ namespace ObmeTor
             return euDual_lblResult;
         }
 
+        /// <summary>
+        /// Posts requestJson to requestUrl through GetLicenseResultAsync, so its retry and circuit
+        /// breaker apply, and returns the server's ResponseResult. The third argument is not used.
+        /// </summary>
+        static Task<string> DefineVersionInfoResourceLdindI(string requestUrl, string requestJson, string unused)
+            => GetLicenseResultAsync(requestUrl, string.Empty, requestJson);
+
         static async Task<string> PostForResponseResultAsync(string requestUrl, string requestJson)
         {
             string responseResult = string.Empty;

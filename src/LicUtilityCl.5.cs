@@ -1,5 +1,5 @@
 #pragma warning disable CA1416 // Suppress warnings for platform-specific code
-using ZalrevioModel;
+using KaizenModel;
 using Newtonsoft.Json;
 
 namespace ObmeTor
@@ -31,7 +31,7 @@ namespace ObmeTor
 
             // The status is fixed at VALID, so callers get the same text whether or not the post
             // succeeded.
-            ZalrevioModel.MagicString MsResult = MagicString.VALID;
+            KaizenModel.MagicString MsResult = MagicString.VALID;
             return MsResult.ToString();
         }
     }

@@ -1,4 +1,4 @@
-using ZalrevioModel;
+using KaizenModel;
 using Polly;
 using System.Management;
 using System.Net.Http.Json;
@@ -59,6 +59,30 @@ namespace ObmeTor
         /// </summary>
         public static DateTime? LicenseValidUptoFromServer;
         public static bool LastCheckReachedServer = false;
+
+        /// <summary>
+        /// Describes this machine: its name, operating system and processor count.
+        /// </summary>
+        public static string GetMachineInfo()
+            => $"{Environment.MachineName}; {Environment.OSVersion}; {Environment.ProcessorCount} processors";
+
+        /// <summary>
+        /// This machine's identity, from values that stay the same between runs, before hashing.
+        /// </summary>
+        public static string GetUniqueIdForLicensingUninc()
+            => $"{Environment.MachineName}|{Environment.OSVersion.Platform}|{Environment.Is64BitOperatingSystem}|{Environment.ProcessorCount}";
+
+        /// <summary>
+        /// The upper-case hex SHA-256 of GetUniqueIdForLicensingUninc.
+        /// </summary>
+        public static string GetUniqueIdForLicensing()
+        {
+            using (SHA256 sha = SHA256.Create())
+            {
+                byte[] hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(GetUniqueIdForLicensingUninc()));
+                return BitConverter.ToString(hash).Replace("-", "");
+            }
+        }
 
         /// <summary>
         /// Azure function call with get method and retries

@@ -106,6 +106,32 @@ public partial class LicenseFeatures
     }
 
     /// <summary>
+    /// Runs ConstructionHelpers slots 0 to 6 in order.
+    /// </summary>
+    public unsafe LicenseFeatures(string productName, string licenseType, DateTime? validUpto)
+    {
+        ((delegate*<object, void>)ConstructionHelpers[0])(this);
+        ((delegate*<LicenseFeatures, string, void>)ConstructionHelpers[1])(this, productName);
+        ((delegate*<LicenseFeatures, string, void>)ConstructionHelpers[2])(this, licenseType);
+        ((delegate*<LicenseFeatures, DateTime?, void>)ConstructionHelpers[3])(this, validUpto);
+        StringComparer comparer = ((delegate*<StringComparer>)ConstructionHelpers[4])();
+        _features = ((delegate*<IEqualityComparer<string>, Dictionary<string, bool>>)ConstructionHelpers[5])(comparer);
+        _limits = ((delegate*<IEqualityComparer<string>, Dictionary<string, int>>)ConstructionHelpers[6])(comparer);
+    }
+
+    public string ProductName { get => _productName; set => _productName = value; }
+
+    public string LicenseType { get => _licenseType; set => _licenseType = value; }
+
+    public DateTime? ValidUpto { get => _validUpto; set => _validUpto = value; }
+
+    public unsafe bool IsPro => ((delegate*<string, string, bool>)LicenseTypeCompareHelpersA[1])(((delegate*<LicenseFeatures, string>)LicenseTypeCompareHelpersA[0])(this), "Pro");
+
+    public unsafe bool IsPremium => ((delegate*<string, string, bool>)LicenseTypeCompareHelpersB[1])(((delegate*<LicenseFeatures, string>)LicenseTypeCompareHelpersB[0])(this), "Premium");
+
+    public unsafe bool IsFree => ((delegate*<string, string, bool>)LicenseTypeCompareHelpersC[1])(((delegate*<LicenseFeatures, string>)LicenseTypeCompareHelpersC[0])(this), "Free");
+
+    /// <summary>
     /// A missing key returns defaultValue and does not add the key. A null key throws
     /// ArgumentNullException.
     /// </summary>
@@ -227,6 +253,13 @@ public partial class LicenseFeatures
     }
 
     /// <summary>
+    /// The base-constructor slot: object's constructor has nothing to run.
+    /// </summary>
+    private static void FileHashValuecPropertiesToTest(object instance)
+    {
+    }
+
+    /// <summary>
     /// The three licence-type comparison tables have the same layout: slot 0 reads LicenseType and
     /// slot 1 compares two strings. Each uses its own equality method, but all of them behave the
     /// same way.
@@ -274,6 +307,21 @@ public partial class LicenseFeatures
         return null;
     }
 
+    /// <summary>
+    /// The display steps: 0 reads ValidUpto, 1 reads LicenseType, 2 compares two strings, and 3 to
+    /// 5 are the premium, pro and expiry state selectors.
+    /// </summary>
+    private static unsafe void LdvirtftngetReferenceCountValue()
+    {
+        ExtraHelpersB = new IntPtr[6];
+        ExtraHelpersB[0] = (IntPtr)(delegate*<LicenseFeatures, DateTime?>)&GetValidUptoB;
+        ExtraHelpersB[1] = (IntPtr)(delegate*<LicenseFeatures, string>)&GetLicenseTypeD;
+        ExtraHelpersB[2] = (IntPtr)(delegate*<string, string, bool>)&StringsEqualA;
+        ExtraHelpersB[3] = (IntPtr)(delegate*<ref int, ref int, ref int, ref object, ref DateTime?, ref DefaultInterpolatedStringHandler, LicenseFeatures, string>)&SelectPremiumState;
+        ExtraHelpersB[4] = (IntPtr)(delegate*<ref int, ref int, ref int, ref object, ref DateTime?, ref DefaultInterpolatedStringHandler, LicenseFeatures, string>)&SelectProState;
+        ExtraHelpersB[5] = (IntPtr)(delegate*<ref int, ref int, ref int, ref object, ref DateTime?, ref DefaultInterpolatedStringHandler, LicenseFeatures, string>)&SelectValidUptoState;
+    }
+
     private static unsafe void InitLicenseTypeCompareHelpersB()
     {
         LicenseTypeCompareHelpersB = new IntPtr[2];
@@ -289,6 +337,20 @@ public partial class LicenseFeatures
     /// basis, such as GetUtcNow.
     /// </summary>
     private static bool IsLater(DateTime left, DateTime right) => left > right;
+
+    /// <summary>
+    /// The expiry helpers: 0 reads ValidUpto, 1 tests it for a date, 2 takes the date, 3 gives the
+    /// current UTC time and 4 compares two times.
+    /// </summary>
+    private static unsafe void KerbProxyLogonAddMilliseconds()
+    {
+        ExtraHelpersA = new IntPtr[5];
+        ExtraHelpersA[0] = (IntPtr)(delegate*<LicenseFeatures, DateTime?>)&GetValidUptoA;
+        ExtraHelpersA[1] = (IntPtr)(delegate*<ref DateTime?, bool>)&HasDate;
+        ExtraHelpersA[2] = (IntPtr)(delegate*<ref DateTime?, DateTime>)&GetDateValue;
+        ExtraHelpersA[3] = (IntPtr)(delegate*<DateTime>)&GetUtcNow;
+        ExtraHelpersA[4] = (IntPtr)(delegate*<DateTime, DateTime, bool>)&IsLater;
+    }
 
     private static Dictionary<string, int> GetLimits(LicenseFeatures features) => features._limits;
 
@@ -331,6 +393,9 @@ public partial class LicenseFeatures
         FeatureWriteHelpers[1] = (IntPtr)(delegate*<Dictionary<string, bool>, string, bool, void>)&StoreFeature;
     }
 
+    private unsafe void TYPEFLAGFLICENSEDExternalException(string key, bool value)
+        => ((delegate*<Dictionary<string, bool>, string, bool, void>)FeatureWriteHelpers[1])(((delegate*<LicenseFeatures, Dictionary<string, bool>>)FeatureWriteHelpers[0])(this), key, value);
+
     private static Dictionary<string, int> GetLimitsForWrite(LicenseFeatures features) => features._limits;
 
     /// <summary>
@@ -345,6 +410,9 @@ public partial class LicenseFeatures
         LimitWriteHelpers[0] = (IntPtr)(delegate*<LicenseFeatures, Dictionary<string, int>>)&GetLimitsForWrite;
         LimitWriteHelpers[1] = (IntPtr)(delegate*<Dictionary<string, int>, string, int, void>)&StoreLimit;
     }
+
+    private unsafe void HashElementEntryFieldIdSavePolicyLevel(string key, int value)
+        => ((delegate*<Dictionary<string, int>, string, int, void>)LimitWriteHelpers[1])(((delegate*<LicenseFeatures, Dictionary<string, int>>)LimitWriteHelpers[0])(this), key, value);
 
     /// <summary>
     /// The only construction path in these tables. Callers supply all three values, and validUpto
@@ -378,6 +446,22 @@ public partial class LicenseFeatures
     private static void ApplyTierF(LicenseFeatures features) => TraceStackTracingInfogetIsCaseInsensitive(features);
 
     private static void ApplyTierG(LicenseFeatures features) => CMSSECTIONIDReleaseSharedStringMaker(features);
+
+    // The tier set-ups. Which features and limits each tier sets is not in the source, so they
+    // set none.
+    private static void StfldSourcePath(LicenseFeatures features) { }
+
+    private static void getIdentitygetThreeLetterISORegionName(LicenseFeatures features) { }
+
+    private static void IsDefaultFTContextIStructuralEquatable(LicenseFeatures features) { }
+
+    private static void LockMemoryLiveActivities(LicenseFeatures features) { }
+
+    private static void getUserEntryPointILegacyEvidenceAdapter(LicenseFeatures features) { }
+
+    private static void TraceStackTracingInfogetIsCaseInsensitive(LicenseFeatures features) { }
+
+    private static void CMSSECTIONIDReleaseSharedStringMaker(LicenseFeatures features) { }
 
     /// <summary>
     /// Slot 0 builds an instance. Slots 1 to 3 let a caller walk the licence-type string character
