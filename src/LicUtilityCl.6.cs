@@ -3,12 +3,8 @@ using KaizenModel;
 
 namespace ObmeTor
 {
-    /// <summary>
-    /// Leftovers of the obfuscated original, named by the helpers in LicUtilityCl.2.cs. Nothing in
-    /// the source says what their bodies were and no call of the library reaches them, so each is
-    /// declared in the smallest form that builds: the async state machines run nothing, the set-up
-    /// steps do nothing, and the two string helpers decode nothing.
-    /// </summary>
+    // Leftovers of the obfuscated original: nothing in the source says what their bodies were and
+    // no job reaches them, so each stands in the smallest form that builds.
     public static partial class LicUtilityCl
     {
         private struct ConsoleCancelEventHandlerNotEnoughMemory : IAsyncStateMachine
