@@ -80,7 +80,8 @@ namespace ObmeTor
             AzureResp res = await combinedPolicy.ExecuteAsync(async () =>
             {
                 var content = new StringContent(requestJson, Encoding.UTF8, "application/json");
-                HttpResponseMessage response = await new HttpClient().PostAsync(baseUrl + apiPath, content);
+                using var client = new HttpClient();
+                using HttpResponseMessage response = await client.PostAsync(baseUrl + apiPath, content);
                 // The body is parsed whatever the status code, so an error response must also
                 // deserialize as AzureResp or this attempt throws.
                 return await response.Content.ReadFromJsonAsync<AzureResp>();

@@ -102,7 +102,7 @@ namespace ObmeTor
                         Console.WriteLine($"Attempt {retryCount}");
                     });
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
             // The 60-second limit applies to each attempt separately, so four timed-out attempts
             // can take about four minutes.
             client.Timeout = TimeSpan.FromSeconds(60);
@@ -110,7 +110,7 @@ namespace ObmeTor
             // The retry policy covers only the GET; a 4xx is never retried and reaches
             // EnsureSuccessStatusCode directly, and a 5xx or 408 still present after the last
             // retry also throws there.
-            HttpResponseMessage response = await handler.ExecuteAsync(() => client.GetAsync(url));        
+            using HttpResponseMessage response = await handler.ExecuteAsync(() => client.GetAsync(url));        
             response.EnsureSuccessStatusCode();
             
             string jsonResult = await response.Content.ReadAsStringAsync();
