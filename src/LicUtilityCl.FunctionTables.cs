@@ -16,8 +16,8 @@ namespace ObmeTor
         /// Starts the AzureResp state machine on the calling thread. It runs synchronously until
         /// its first incomplete await, so read the task only after this returns.
         /// </summary>
-        private static void StartAzureRespMachine(ref AsyncTaskMethodBuilder<AzureResp> builder, ref LicUtilityCl.ConsoleCancelEventHandlerNotEnoughMemory stateMachine)
-                => builder.Start<LicUtilityCl.ConsoleCancelEventHandlerNotEnoughMemory>(ref stateMachine);
+        private static void StartAzureRespMachine(ref AsyncTaskMethodBuilder<AzureResp> builder, ref LicUtilityCl.AzureRespStateMachine stateMachine)
+                => builder.Start<LicUtilityCl.AzureRespStateMachine>(ref stateMachine);
 
         /// <summary>
         /// The builder's Task is created lazily. Read it through the same builder reference the
@@ -33,8 +33,8 @@ namespace ObmeTor
         private static AsyncTaskMethodBuilder<string> CreateBuilderA()
             => AsyncTaskMethodBuilder<string>.Create();
 
-        private static void StartMachineA(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.AsRCultureTypes stateMachine)
-            => builder.Start<LicUtilityCl.AsRCultureTypes>(ref stateMachine);
+        private static void StartMachineA(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineA stateMachine)
+            => builder.Start<LicUtilityCl.StateMachineA>(ref stateMachine);
 
         private static Task<string> GetTaskA(ref AsyncTaskMethodBuilder<string> builder)
             => builder.Task;
@@ -42,9 +42,9 @@ namespace ObmeTor
         private static AsyncTaskMethodBuilder<string> CreateBuilderB()
             => AsyncTaskMethodBuilder<string>.Create();
 
-        private static void StartMachineB(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.DXDSEventHandleIntPtr stateMachine)
+        private static void StartMachineB(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineB stateMachine)
         {
-            builder.Start<LicUtilityCl.DXDSEventHandleIntPtr>(ref stateMachine);
+            builder.Start<LicUtilityCl.StateMachineB>(ref stateMachine);
         }
 
         private static Task<string> GetTaskB(ref AsyncTaskMethodBuilder<string> builder)
@@ -57,9 +57,9 @@ namespace ObmeTor
             return AsyncTaskMethodBuilder<string>.Create();
         }
 
-        private static void StartMachineC(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.getLastWriteTimeUtcDynamicILGenerator stateMachine)
+        private static void StartMachineC(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineC stateMachine)
         {
-            builder.Start<LicUtilityCl.getLastWriteTimeUtcDynamicILGenerator>(ref stateMachine);
+            builder.Start<LicUtilityCl.StateMachineC>(ref stateMachine);
         }
 
         private static Task<string> GetTaskC(ref AsyncTaskMethodBuilder<string> builder)
@@ -72,9 +72,9 @@ namespace ObmeTor
             return AsyncTaskMethodBuilder<string>.Create();
         }
 
-        private static void StartMachineD(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.GetExecutingAssemblyCharUnknown stateMachine)
+        private static void StartMachineD(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineD stateMachine)
         {
-            builder.Start<LicUtilityCl.GetExecutingAssemblyCharUnknown>(ref stateMachine);
+            builder.Start<LicUtilityCl.StateMachineD>(ref stateMachine);
         }
 
         private static Task<string> GetTaskD(ref AsyncTaskMethodBuilder<string> builder)
@@ -87,9 +87,9 @@ namespace ObmeTor
             return AsyncTaskMethodBuilder<string>.Create();
         }
 
-        private static void StartMachineE(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.BuildNumberCLAIMSECURITYATTRIBUTEV stateMachine)
+        private static void StartMachineE(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineE stateMachine)
         {
-            builder.Start<LicUtilityCl.BuildNumberCLAIMSECURITYATTRIBUTEV>(ref stateMachine);
+            builder.Start<LicUtilityCl.StateMachineE>(ref stateMachine);
         }
 
         private static Task<string> GetTaskE(ref AsyncTaskMethodBuilder<string> builder)
@@ -102,9 +102,9 @@ namespace ObmeTor
             return AsyncTaskMethodBuilder<string>.Create();
         }
 
-        private static void StartMachineF(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.InsufficientExecutionStackExceptionDateTimeStyles stateMachine)
+        private static void StartMachineF(ref AsyncTaskMethodBuilder<string> builder, ref LicUtilityCl.StateMachineF stateMachine)
         {
-            builder.Start<LicUtilityCl.InsufficientExecutionStackExceptionDateTimeStyles>(ref stateMachine);
+            builder.Start<LicUtilityCl.StateMachineF>(ref stateMachine);
         }
 
         private static Task<string> GetTaskF(ref AsyncTaskMethodBuilder<string> builder)
@@ -142,7 +142,7 @@ namespace ObmeTor
             return first + second;
         }
 
-        private static nint[] ParallelInvokeGetOwner;
+        private static nint[] FileOperationTable;
 
         /// <summary>
         /// The position in this array is the lookup key. Index 0 is the folder lookup, 1 is path
@@ -151,7 +151,7 @@ namespace ObmeTor
         /// </summary>
         private unsafe static void InitializeFileOperationTable()
         {
-            ParallelInvokeGetOwner = new nint[]
+            FileOperationTable = new nint[]
             {
                 (nint)(delegate*<Environment.SpecialFolder, string>)(&GetFolderPath),
                 (nint)(delegate*<string, string, string>)(&CombinePath),
@@ -214,9 +214,9 @@ namespace ObmeTor
             return AsyncVoidMethodBuilder.Create();
         }
 
-        private static void StartVoidMachineA(ref AsyncVoidMethodBuilder builder, ref LicUtilityCl.AtNmTokenCommandLineParameters stateMachine)
+        private static void StartVoidMachineA(ref AsyncVoidMethodBuilder builder, ref LicUtilityCl.VoidStateMachineA stateMachine)
         {
-            builder.Start<LicUtilityCl.AtNmTokenCommandLineParameters>(ref stateMachine);
+            builder.Start<LicUtilityCl.VoidStateMachineA>(ref stateMachine);
         }
 
         private static AsyncVoidMethodBuilder CreateVoidBuilderB()
@@ -224,24 +224,24 @@ namespace ObmeTor
             return AsyncVoidMethodBuilder.Create();
         }
 
-        private static void StartVoidMachineB(ref AsyncVoidMethodBuilder builder, ref LicUtilityCl.localInitMustFlush stateMachine)
+        private static void StartVoidMachineB(ref AsyncVoidMethodBuilder builder, ref LicUtilityCl.VoidStateMachineB stateMachine)
         {
-            builder.Start<LicUtilityCl.localInitMustFlush>(ref stateMachine);
+            builder.Start<LicUtilityCl.VoidStateMachineB>(ref stateMachine);
         }
 
         private static void InvokeSetup01()
         {
-            getPrivilegeNameStrongNameGetBlob();
+            SetupStep01();
         }
 
         private static void InvokeSetup02()
         {
-            ContextInlineSafeSerializationEventArgs();
+            SetupStep02();
         }
 
         private static void InvokeSetup03()
         {
-            getTransformNamesSectionID();
+            SetupStep03();
         }
 
         private static void InitializeFileOperations()
@@ -249,39 +249,39 @@ namespace ObmeTor
             InitializeFileOperationTable();
         }
 
-        private static void InvokeSetup04() => IterationCountTimeSpanStyles();
+        private static void InvokeSetup04() => SetupStep04();
 
-        private static void InvokeSetup05() => getInvariantInfoUnk();
+        private static void InvokeSetup05() => SetupStep05();
 
-        private static void InvokeSetup06() => JapaneseLunisolarCalendarToOffset();
+        private static void InvokeSetup06() => SetupStep06();
 
-        private static void InvokeSetup07() => getKeySpecIsLcid();
+        private static void InvokeSetup07() => SetupStep07();
 
-        private static void InvokeSetup08() => getKindSerializableAttribute();
+        private static void InvokeSetup08() => SetupStep08();
 
-        private static void InvokeSetup09() => LogicalGetDataTimeZoneInfo();
+        private static void InvokeSetup09() => SetupStep09();
 
-        private static void InvokeSetup10() => DESCKINDNONEsetSafeWaitHandle();
+        private static void InvokeSetup10() => SetupStep10();
 
-        private static void InvokeSetup11() => EnumFilesIClientFormatterSink();
+        private static void InvokeSetup11() => SetupStep11();
 
-        private static void InvokeSetup12() => CurrencyNativeNameParallelLoopState();
+        private static void InvokeSetup12() => SetupStep12();
 
-        private static void InvokeSetup13() => RuntimeFieldHandleStackBehaviourPop();
+        private static void InvokeSetup13() => SetupStep13();
 
-        private static void InvokeSetup14() => ManifestEnvelopeClosedDelegateOnly();
+        private static void InvokeSetup14() => SetupStep14();
 
-        private static void InvokeSetup15() => VTARRAYinnerTask();
+        private static void InvokeSetup15() => SetupStep15();
 
-        private static void InvokeSetup16() => TraceOperationGetEventProps();
+        private static void InvokeSetup16() => SetupStep16();
 
-        private static void InvokeSetup17() => ReturnValueInlineMissing();
+        private static void InvokeSetup17() => SetupStep17();
 
-        private static void InvokeSetup18() => TwoLetterISORegionNameEvidenceCollection();
+        private static void InvokeSetup18() => SetupStep18();
 
-        private static void InvokeSetup19() => MuiResourceTypeIdIntEntryFieldIdITrackingHandler();
+        private static void InvokeSetup19() => SetupStep19();
 
-        private static void InvokeSetup20() => CreateNodeEntryAssembly();
+        private static void InvokeSetup20() => SetupStep20();
 
         private static string ReadUniqueId() => GetUniqueIdForLicensing();
 
@@ -341,14 +341,14 @@ namespace ObmeTor
             {
                 HandlerTable = new nint[]
                 {
-                    (nint)(delegate* <object, void>)(&RandomizedStringEqualityComparerSerializationHeaderRecord)
+                    (nint)(delegate* <object, void>)(&RunBaseConstructor)
                 };
             }
 
             /// <summary>
             /// The base-constructor slot: object's constructor has nothing to run.
             /// </summary>
-            private static void RandomizedStringEqualityComparerSerializationHeaderRecord(object instance)
+            private static void RunBaseConstructor(object instance)
             {
             }
 
@@ -415,7 +415,7 @@ namespace ObmeTor
             {
                 // This setup runs before Instance is assigned, so anything it reads sees Instance
                 // as null.
-                DelayFunctions<T>.IndexOfAnyexceptionQ();
+                DelayFunctions<T>.InitializeFunctionTable();
                 DelayFunctions<T>.Instance = new DelayFunctions<T>();
             }
 
@@ -428,7 +428,7 @@ namespace ObmeTor
             /// <summary>
             /// Fills FunctionTable in MathTable's layout: index 0 power, index 1 seconds.
             /// </summary>
-            private unsafe static void IndexOfAnyexceptionQ()
+            private unsafe static void InitializeFunctionTable()
             {
                 DelayFunctions<T>.FunctionTable = new nint[]
                 {
@@ -455,7 +455,7 @@ namespace ObmeTor
             /// </summary>
             static RequestScope()
             {
-                RequestScope.NullReferenceExceptionWinWindows();
+                RequestScope.InitializeSecondaryTable();
                 RequestScope.InitializeHandlerTable();
             }
 
@@ -463,14 +463,14 @@ namespace ObmeTor
             {
                 RequestScope.HandlerTable = new nint[]
                 {
-                    (nint)(delegate* <object, void>)(&TypeFormatGetNextArgType)
+                    (nint)(delegate* <object, void>)(&RunBaseConstructor)
                 };
             }
 
             /// <summary>
             /// The base-constructor slot: object's constructor has nothing to run.
             /// </summary>
-            private static void TypeFormatGetNextArgType(object instance)
+            private static void RunBaseConstructor(object instance)
             {
             }
 
@@ -495,7 +495,7 @@ namespace ObmeTor
 
             private static nint[] SecondaryTable;
 
-            private unsafe static void NullReferenceExceptionWinWindows()
+            private unsafe static void InitializeSecondaryTable()
             {
                 RequestScope.SecondaryTable = new nint[]
                 {

@@ -3,112 +3,112 @@ using KaizenModel;
 
 namespace ObmeTor
 {
-    // Leftovers of the obfuscated original: nothing in the source says what their bodies were and
-    // no job reaches them, so each stands in the smallest form that builds.
+    // Members that the other files name but whose bodies nothing here shows; no job reaches them,
+    // so each stands in the smallest form that builds.
     public static partial class LicUtilityCl
     {
-        private struct ConsoleCancelEventHandlerNotEnoughMemory : IAsyncStateMachine
+        private struct AzureRespStateMachine : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<AzureResp> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct AsRCultureTypes : IAsyncStateMachine
+        private struct StateMachineA : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct DXDSEventHandleIntPtr : IAsyncStateMachine
+        private struct StateMachineB : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct getLastWriteTimeUtcDynamicILGenerator : IAsyncStateMachine
+        private struct StateMachineC : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct GetExecutingAssemblyCharUnknown : IAsyncStateMachine
+        private struct StateMachineD : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct BuildNumberCLAIMSECURITYATTRIBUTEV : IAsyncStateMachine
+        private struct StateMachineE : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct InsufficientExecutionStackExceptionDateTimeStyles : IAsyncStateMachine
+        private struct StateMachineF : IAsyncStateMachine
         {
             public AsyncTaskMethodBuilder<string> Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct AtNmTokenCommandLineParameters : IAsyncStateMachine
+        private struct VoidStateMachineA : IAsyncStateMachine
         {
             public AsyncVoidMethodBuilder Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private struct localInitMustFlush : IAsyncStateMachine
+        private struct VoidStateMachineB : IAsyncStateMachine
         {
             public AsyncVoidMethodBuilder Builder;
             public void MoveNext() { }
             public void SetStateMachine(IAsyncStateMachine stateMachine) => Builder.SetStateMachine(stateMachine);
         }
 
-        private static void getPrivilegeNameStrongNameGetBlob() { }
+        private static void SetupStep01() { }
 
-        private static void ContextInlineSafeSerializationEventArgs() { }
+        private static void SetupStep02() { }
 
-        private static void getTransformNamesSectionID() { }
+        private static void SetupStep03() { }
 
-        private static void IterationCountTimeSpanStyles() { }
+        private static void SetupStep04() { }
 
-        private static void getInvariantInfoUnk() { }
+        private static void SetupStep05() { }
 
-        private static void JapaneseLunisolarCalendarToOffset() { }
+        private static void SetupStep06() { }
 
-        private static void getKeySpecIsLcid() { }
+        private static void SetupStep07() { }
 
-        private static void getKindSerializableAttribute() { }
+        private static void SetupStep08() { }
 
-        private static void LogicalGetDataTimeZoneInfo() { }
+        private static void SetupStep09() { }
 
-        private static void DESCKINDNONEsetSafeWaitHandle() { }
+        private static void SetupStep10() { }
 
-        private static void EnumFilesIClientFormatterSink() { }
+        private static void SetupStep11() { }
 
-        private static void CurrencyNativeNameParallelLoopState() { }
+        private static void SetupStep12() { }
 
-        private static void RuntimeFieldHandleStackBehaviourPop() { }
+        private static void SetupStep13() { }
 
-        private static void ManifestEnvelopeClosedDelegateOnly() { }
+        private static void SetupStep14() { }
 
-        private static void VTARRAYinnerTask() { }
+        private static void SetupStep15() { }
 
-        private static void TraceOperationGetEventProps() { }
+        private static void SetupStep16() { }
 
-        private static void ReturnValueInlineMissing() { }
+        private static void SetupStep17() { }
 
-        private static void TwoLetterISORegionNameEvidenceCollection() { }
+        private static void SetupStep18() { }
 
-        private static void MuiResourceTypeIdIntEntryFieldIdITrackingHandler() { }
+        private static void SetupStep19() { }
 
-        private static void CreateNodeEntryAssembly() { }
+        private static void SetupStep20() { }
 
         private static string getRootCyan(string text) => text;
 

@@ -47,7 +47,7 @@ namespace ObmeTor
         /// Posts requestJson to requestUrl through GetLicenseResultAsync, so its retry and circuit
         /// breaker apply, and returns the server's ResponseResult. The third argument is not used.
         /// </summary>
-        static Task<string> DefineVersionInfoResourceLdindI(string requestUrl, string requestJson, string unused)
+        static Task<string> PostPayloadAsync(string requestUrl, string requestJson, string unused)
             => GetLicenseResultAsync(requestUrl, string.Empty, requestJson);
 
         static async Task<string> PostForResponseResultAsync(string requestUrl, string requestJson)

@@ -27,7 +27,7 @@ namespace ObmeTor
                     ClientEmail = clientEmail
                 });
 
-                await DefineVersionInfoResourceLdindI(apiMethod, payload, string.Empty);
+                await PostPayloadAsync(apiMethod, payload, string.Empty);
                 return MagicString.VALIDATION_ERROR.ToString();
             }
             catch (Exception)
@@ -53,7 +53,7 @@ namespace ObmeTor
 
                 // The server reply is stored in LicenseCheckResponse before it is returned, so
                 // code reading that shared property sees the same value as this caller.
-                string res = LicenseCheckResponse = await DefineVersionInfoResourceLdindI(apiMethod, payload, string.Empty);
+                string res = LicenseCheckResponse = await PostPayloadAsync(apiMethod, payload, string.Empty);
                 return res;
             }
             catch (Exception)

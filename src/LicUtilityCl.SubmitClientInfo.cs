@@ -27,7 +27,7 @@ namespace ObmeTor
 
             // The response of this call is not read; the result below does not depend on what the
             // server returns.
-            await DefineVersionInfoResourceLdindI(url, payloadJson, "");
+            await PostPayloadAsync(url, payloadJson, "");
 
             // The status is fixed at VALID, so callers get the same text whether or not the post
             // succeeded.
