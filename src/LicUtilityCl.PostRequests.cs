@@ -19,28 +19,28 @@ namespace ObmeTor
         /// </summary>
         static async Task<string> GetLicenseResultAsync(string baseUrl, string apiPath, string requestJson)
         {
-            string euDual_lblResult = string.Empty;
+            string responseResult = string.Empty;
             try
             {
                 // Waits 2, 4 and 8 seconds between attempts (2^1, 2^2, 2^3), so one call makes at
                 // most four attempts over about 14 seconds plus request time.
-                AsyncRetryPolicy retryPolicyMandatoryPolicyactivator = Policy.Handle<HttpRequestException>().WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)));
+                AsyncRetryPolicy retryPolicy = Policy.Handle<HttpRequestException>().WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)));
 
-                AsyncCircuitBreakerPolicy circuitBreakerPolicyTypeId = Policy.Handle<HttpRequestException>().CircuitBreakerAsync(
+                AsyncCircuitBreakerPolicy circuitBreakerPolicy = Policy.Handle<HttpRequestException>().CircuitBreakerAsync(
       exceptionsAllowedBeforeBreaking: 5, durationOfBreak: TimeSpan.FromSeconds(30));
 
                 // Retry is the outer policy, so every attempt passes through the breaker and an
                 // open breaker's rejection reaches the retry loop.
-                var combinedPolicyBreaker = retryPolicyMandatoryPolicyactivator.WrapAsync(circuitBreakerPolicyTypeId);
+                var combinedPolicy = retryPolicy.WrapAsync(circuitBreakerPolicy);
 
-                euDual_lblResult = await combinedPolicyBreaker.ExecuteAsync(() => PostForResponseResultAsync(baseUrl + apiPath, requestJson));
+                responseResult = await combinedPolicy.ExecuteAsync(() => PostForResponseResultAsync(baseUrl + apiPath, requestJson));
             }
             catch (Exception)
             {
                 throw;
             }
 
-            return euDual_lblResult;
+            return responseResult;
         }
 
         /// <summary>
@@ -53,10 +53,10 @@ namespace ObmeTor
         static async Task<string> PostForResponseResultAsync(string requestUrl, string requestJson)
         {
             string responseResult = string.Empty;
-            using (HttpClient httpclientLoad = new HttpClient())
+            using (HttpClient client = new HttpClient())
             {
                 var content = new StringContent(requestJson, Encoding.UTF8, "application/json");
-                HttpResponseMessage response = await httpclientLoad.PostAsync(requestUrl, content);
+                HttpResponseMessage response = await client.PostAsync(requestUrl, content);
                 // A non-success status throws nothing, so it is not retried and the caller gets an
                 // empty string.
                 if (response.IsSuccessStatusCode)

@@ -53,8 +53,7 @@ namespace ObmeTor
 
                 // The server reply is stored in LicenseCheckResponse before it is returned, so
                 // code reading that shared property sees the same value as this caller.
-                string res = LicenseCheckResponse = await PostPayloadAsync(apiMethod, payload, string.Empty);
-                return res;
+                return LicenseCheckResponse = await PostPayloadAsync(apiMethod, payload, string.Empty);
             }
             catch (Exception)
             {

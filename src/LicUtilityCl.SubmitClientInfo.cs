@@ -31,8 +31,7 @@ namespace ObmeTor
 
             // The status is fixed at VALID, so callers get the same text whether or not the post
             // succeeded.
-            KaizenModel.MagicString MsResult = MagicString.VALID;
-            return MsResult.ToString();
+            return MagicString.VALID.ToString();
         }
     }
 }

@@ -118,8 +118,7 @@ namespace ObmeTor
             
             // A body of "null" or an empty string yields default(T), so reference-type callers can
             // receive null; malformed JSON throws.
-            var myDeserializedClass = Newtonsoft.Json.JsonConvert.DeserializeObject<T>(jsonResult);
-            return myDeserializedClass;
+            return JsonConvert.DeserializeObject<T>(jsonResult);
         }
         
     }
