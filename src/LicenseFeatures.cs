@@ -82,7 +82,7 @@ public partial class LicenseFeatures
         // The static constructor fills every lookup table before any instance or static member can
         // run, so each table is ready when first read. Each Init method only writes its own array,
         // so their order matters only for the two other calls made here.
-        KerbProxyLogonAddMilliseconds();
+        InitExtraHelpersA();
         InitTierHelpersG();
         InitTierHelpersF();
         InitTierHelpersE();
@@ -93,7 +93,7 @@ public partial class LicenseFeatures
         InitFactoryHelpers();
         InitLimitWriteHelpers();
         InitFeatureWriteHelpers();
-        LdvirtftngetReferenceCountValue();
+        InitExtraHelpersB();
         InitLicenseTypeCompareHelpersC();
         InitLicenseTypeCompareHelpersB();
         InitLicenseTypeCompareHelpersA();
@@ -241,7 +241,7 @@ public partial class LicenseFeatures
     private static unsafe void InitConstructionHelpers()
     {
         ConstructionHelpers = new IntPtr[7];
-        ConstructionHelpers[0] = (IntPtr)(delegate*<object, void>)&FileHashValuecPropertiesToTest;
+        ConstructionHelpers[0] = (IntPtr)(delegate*<object, void>)&RunBaseConstructor;
         ConstructionHelpers[1] = (IntPtr)(delegate*<LicenseFeatures, string, void>)&SetProductName;
         ConstructionHelpers[2] = (IntPtr)(delegate*<LicenseFeatures, string, void>)&SetLicenseType;
         ConstructionHelpers[3] = (IntPtr)(delegate*<LicenseFeatures, DateTime?, void>)&SetValidUpto;
@@ -255,7 +255,7 @@ public partial class LicenseFeatures
     /// <summary>
     /// The base-constructor slot: object's constructor has nothing to run.
     /// </summary>
-    private static void FileHashValuecPropertiesToTest(object instance)
+    private static void RunBaseConstructor(object instance)
     {
     }
 
@@ -311,7 +311,7 @@ public partial class LicenseFeatures
     /// The display steps: 0 reads ValidUpto, 1 reads LicenseType, 2 compares two strings, and 3 to
     /// 5 are the premium, pro and expiry state selectors.
     /// </summary>
-    private static unsafe void LdvirtftngetReferenceCountValue()
+    private static unsafe void InitExtraHelpersB()
     {
         ExtraHelpersB = new IntPtr[6];
         ExtraHelpersB[0] = (IntPtr)(delegate*<LicenseFeatures, DateTime?>)&GetValidUptoB;
@@ -342,7 +342,7 @@ public partial class LicenseFeatures
     /// The expiry helpers: 0 reads ValidUpto, 1 tests it for a date, 2 takes the date, 3 gives the
     /// current UTC time and 4 compares two times.
     /// </summary>
-    private static unsafe void KerbProxyLogonAddMilliseconds()
+    private static unsafe void InitExtraHelpersA()
     {
         ExtraHelpersA = new IntPtr[5];
         ExtraHelpersA[0] = (IntPtr)(delegate*<LicenseFeatures, DateTime?>)&GetValidUptoA;
@@ -393,7 +393,7 @@ public partial class LicenseFeatures
         FeatureWriteHelpers[1] = (IntPtr)(delegate*<Dictionary<string, bool>, string, bool, void>)&StoreFeature;
     }
 
-    private unsafe void TYPEFLAGFLICENSEDExternalException(string key, bool value)
+    private unsafe void SetFeature(string key, bool value)
         => ((delegate*<Dictionary<string, bool>, string, bool, void>)FeatureWriteHelpers[1])(((delegate*<LicenseFeatures, Dictionary<string, bool>>)FeatureWriteHelpers[0])(this), key, value);
 
     private static Dictionary<string, int> GetLimitsForWrite(LicenseFeatures features) => features._limits;
@@ -411,7 +411,7 @@ public partial class LicenseFeatures
         LimitWriteHelpers[1] = (IntPtr)(delegate*<Dictionary<string, int>, string, int, void>)&StoreLimit;
     }
 
-    private unsafe void HashElementEntryFieldIdSavePolicyLevel(string key, int value)
+    private unsafe void SetLimit(string key, int value)
         => ((delegate*<Dictionary<string, int>, string, int, void>)LimitWriteHelpers[1])(((delegate*<LicenseFeatures, Dictionary<string, int>>)LimitWriteHelpers[0])(this), key, value);
 
     /// <summary>
@@ -433,35 +433,35 @@ public partial class LicenseFeatures
 
     private static bool StringsEqualE(string left, string right) => left == right;
 
-    private static void ApplyTierA(LicenseFeatures features) => StfldSourcePath(features);
+    private static void ApplyTierA(LicenseFeatures features) => SetUpTierA(features);
 
-    private static void ApplyTierB(LicenseFeatures features) => getIdentitygetThreeLetterISORegionName(features);
+    private static void ApplyTierB(LicenseFeatures features) => SetUpTierB(features);
 
-    private static void ApplyTierC(LicenseFeatures features) => IsDefaultFTContextIStructuralEquatable(features);
+    private static void ApplyTierC(LicenseFeatures features) => SetUpTierC(features);
 
-    private static void ApplyTierD(LicenseFeatures features) => LockMemoryLiveActivities(features);
+    private static void ApplyTierD(LicenseFeatures features) => SetUpTierD(features);
 
-    private static void ApplyTierE(LicenseFeatures features) => getUserEntryPointILegacyEvidenceAdapter(features);
+    private static void ApplyTierE(LicenseFeatures features) => SetUpTierE(features);
 
-    private static void ApplyTierF(LicenseFeatures features) => TraceStackTracingInfogetIsCaseInsensitive(features);
+    private static void ApplyTierF(LicenseFeatures features) => SetUpTierF(features);
 
-    private static void ApplyTierG(LicenseFeatures features) => CMSSECTIONIDReleaseSharedStringMaker(features);
+    private static void ApplyTierG(LicenseFeatures features) => SetUpTierG(features);
 
-    // The tier set-ups. Which features and limits each tier sets is not in the source, so they
+    // The tier set-ups. Nothing here says which features and limits each tier sets, so they
     // set none.
-    private static void StfldSourcePath(LicenseFeatures features) { }
+    private static void SetUpTierA(LicenseFeatures features) { }
 
-    private static void getIdentitygetThreeLetterISORegionName(LicenseFeatures features) { }
+    private static void SetUpTierB(LicenseFeatures features) { }
 
-    private static void IsDefaultFTContextIStructuralEquatable(LicenseFeatures features) { }
+    private static void SetUpTierC(LicenseFeatures features) { }
 
-    private static void LockMemoryLiveActivities(LicenseFeatures features) { }
+    private static void SetUpTierD(LicenseFeatures features) { }
 
-    private static void getUserEntryPointILegacyEvidenceAdapter(LicenseFeatures features) { }
+    private static void SetUpTierE(LicenseFeatures features) { }
 
-    private static void TraceStackTracingInfogetIsCaseInsensitive(LicenseFeatures features) { }
+    private static void SetUpTierF(LicenseFeatures features) { }
 
-    private static void CMSSECTIONIDReleaseSharedStringMaker(LicenseFeatures features) { }
+    private static void SetUpTierG(LicenseFeatures features) { }
 
     /// <summary>
     /// Slot 0 builds an instance. Slots 1 to 3 let a caller walk the licence-type string character
@@ -492,14 +492,14 @@ public partial class LicenseFeatures
     /// Feature writes go through the instance method and not straight to the dictionary, so any
     /// checks in that method still apply.
     /// </summary>
-    private static void SetFeatureA(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureA(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeA(LicenseFeatures features) => features.IsFree;
 
     /// <summary>
     /// Limit writes go through the instance method, the same way as feature writes.
     /// </summary>
-    private static void SetLimitA(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitA(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     /// <summary>
     /// Each tier table has the same five slots: 0 IsPro, 1 IsPremium, 2 set feature, 3 IsFree, 4
@@ -520,11 +520,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumB(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureB(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureB(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeB(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitB(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitB(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersB()
     {
@@ -540,11 +540,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumC(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureC(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureC(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeC(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitC(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitC(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersC()
     {
@@ -560,11 +560,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumD(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureD(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureD(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeD(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitD(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitD(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersD()
     {
@@ -580,11 +580,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumE(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureE(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureE(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeE(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitE(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitE(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersE()
     {
@@ -600,11 +600,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumF(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureF(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureF(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeF(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitF(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitF(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersF()
     {
@@ -620,11 +620,11 @@ public partial class LicenseFeatures
 
     private static bool IsPremiumG(LicenseFeatures features) => features.IsPremium;
 
-    private static void SetFeatureG(LicenseFeatures features, string key, bool value) => features.TYPEFLAGFLICENSEDExternalException(key, value);
+    private static void SetFeatureG(LicenseFeatures features, string key, bool value) => features.SetFeature(key, value);
 
     private static bool IsFreeG(LicenseFeatures features) => features.IsFree;
 
-    private static void SetLimitG(LicenseFeatures features, string key, int value) => features.HashElementEntryFieldIdSavePolicyLevel(key, value);
+    private static void SetLimitG(LicenseFeatures features, string key, int value) => features.SetLimit(key, value);
 
     private static unsafe void InitTierHelpersG()
     {
