@@ -100,49 +100,49 @@ namespace ObmeTor
         [DebuggerHidden]
         public override bool Equals(object value)
         {
-            LicenseActivationDetails<T0, T1, T2, T3, T4, T5, T6, T7, T8> type;
+            LicenseActivationDetails<T0, T1, T2, T3, T4, T5, T6, T7, T8> other;
             bool flag;
-            type = value as LicenseActivationDetails<T0, T1, T2, T3, T4, T5, T6, T7, T8>;
+            other = value as LicenseActivationDetails<T0, T1, T2, T3, T4, T5, T6, T7, T8>;
             // Reference check: the same instance is equal without comparing any field.
-            if (this != type)
+            if (this != other)
             {
-                if (type != null)
+                if (other != null)
                 {
                     // Fields are compared in declaration order, and the first mismatch ends the
                     // check. Two null fields count as equal.
-                    if (!EqualityComparer<T0>.Default.Equals(productName, type.productName))
+                    if (!EqualityComparer<T0>.Default.Equals(productName, other.productName))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T1>.Default.Equals(uniqueId, type.uniqueId))
+                    else if (!EqualityComparer<T1>.Default.Equals(uniqueId, other.uniqueId))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T2>.Default.Equals(clientEmail, type.clientEmail))
+                    else if (!EqualityComparer<T2>.Default.Equals(clientEmail, other.clientEmail))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T3>.Default.Equals(productInstalledVersion, type.productInstalledVersion))
+                    else if (!EqualityComparer<T3>.Default.Equals(productInstalledVersion, other.productInstalledVersion))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T4>.Default.Equals(ipAddress, type.ipAddress))
+                    else if (!EqualityComparer<T4>.Default.Equals(ipAddress, other.ipAddress))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T5>.Default.Equals(machineInfo, type.machineInfo))
+                    else if (!EqualityComparer<T5>.Default.Equals(machineInfo, other.machineInfo))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T6>.Default.Equals(userDeviceType, type.userDeviceType))
+                    else if (!EqualityComparer<T6>.Default.Equals(userDeviceType, other.userDeviceType))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T7>.Default.Equals(userNameOnDevice, type.userNameOnDevice))
+                    else if (!EqualityComparer<T7>.Default.Equals(userNameOnDevice, other.userNameOnDevice))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T8>.Default.Equals(usedSoFarCount, type.usedSoFarCount))
+                    else if (!EqualityComparer<T8>.Default.Equals(usedSoFarCount, other.usedSoFarCount))
                     {
                         flag = false;
                     }

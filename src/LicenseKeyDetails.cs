@@ -41,24 +41,24 @@ namespace ObmeTor
         [DebuggerHidden]
         public override bool Equals(object value)
         {
-            LicenseKeyDetails<T0, T1, T2> type;
+            LicenseKeyDetails<T0, T1, T2> other;
             bool flag;
-            type = value as LicenseKeyDetails<T0, T1, T2>;
+            other = value as LicenseKeyDetails<T0, T1, T2>;
             // Same instance is equal at once. A null or differently typed argument becomes null
             // through "as" and is unequal.
-            if (this != type)
+            if (this != other)
             {
-                if (type != null)
+                if (other != null)
                 {
-                    if (!EqualityComparer<T0>.Default.Equals(productName, type.productName))
+                    if (!EqualityComparer<T0>.Default.Equals(productName, other.productName))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T1>.Default.Equals(uniqueId, type.uniqueId))
+                    else if (!EqualityComparer<T1>.Default.Equals(uniqueId, other.uniqueId))
                     {
                         flag = false;
                     }
-                    else if (!EqualityComparer<T2>.Default.Equals(clientEmail, type.clientEmail))
+                    else if (!EqualityComparer<T2>.Default.Equals(clientEmail, other.clientEmail))
                     {
                         flag = false;
                     }

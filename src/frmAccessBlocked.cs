@@ -15,14 +15,14 @@ namespace ObmeTor
             this.keyflag = keyflag;
 
             string MachineName_INVALID = "";
-            DialogResult WantToopen = MessageBox.Show("You are Working an other machine " + MachineName_INVALID + ".\n Your Menu permission is blocked\n you can access Menu in another machine also!!!  \n\n Do you want to open Menu on this machine", "Invalid Operation !!", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+            DialogResult wantToOpen = MessageBox.Show("You are Working an other machine " + MachineName_INVALID + ".\n Your Menu permission is blocked\n you can access Menu in another machine also!!!  \n\n Do you want to open Menu on this machine", "Invalid Operation !!", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             // Declining ends the whole application, not just this window.
-            if (WantToopen == DialogResult.No)
+            if (wantToOpen == DialogResult.No)
             {
                 Application.Exit();
             }
 
-            if (WantToopen == DialogResult.Yes)
+            if (wantToOpen == DialogResult.Yes)
             {
 
                 Form getForm;
