@@ -535,8 +535,7 @@ namespace ObmeTor
                     token = default(CancellationToken);
                     // No cancellation is passed. Once the response arrives, the body read cannot
                     // be cancelled.
-                    TaskAwaiter<AzureResp> taskAwaiter = HttpContentJsonExtensions.ReadFromJsonAsync<AzureResp>(responseContent, token).GetAwaiter();
-                    resultAwaiter = taskAwaiter;
+                    resultAwaiter = HttpContentJsonExtensions.ReadFromJsonAsync<AzureResp>(responseContent, token).GetAwaiter();
                     int completed = (resultAwaiter.IsCompleted ? 1 : 0);
                     // If the read has already completed, the next step is 15 and the result is
                     // taken at once. Otherwise the next step is 13, which suspends the machine.
@@ -565,22 +564,17 @@ namespace ObmeTor
                         ref TaskAwaiter<AzureResp> resultAwaiter, ref string result, ref Exception error, 
                         ref RequestStateMachine machine)
                 {
-                    TaskAwaiter<HttpResponseMessage> taskAwaiter = machine.ResponseAwaiter;
-                    responseAwaiter = taskAwaiter;
+                    responseAwaiter = machine.ResponseAwaiter;
                     // The saved awaiter is cleared after it is taken, so the boxed machine does
                     // not keep the completed task alive.
                     machine.ResponseAwaiter = default(TaskAwaiter<HttpResponseMessage>);
-                    ref RequestStateMachine current = ref machine;
                     // State goes back to -1 before GetResult, so a throw from GetResult is not
                     // mistaken for a pending await.
-                    int newState = -1;
-                    int stateCopy = newState;
-                    state = stateCopy;
-                    current.State = newState;
+                    state = -1;
+                    machine.State = -1;
                     // GetResult rethrows any send failure, and control then goes to the exception
                     // step.
-                    HttpResponseMessage sent = responseAwaiter.GetResult();
-                    response = sent;
+                    response = responseAwaiter.GetResult();
                     int failed; if (response.IsSuccessStatusCode) failed = 0; else { failed = 1; }
                     // A success status gives step 12, which reads the body. A failure status gives
                     // step 16.
@@ -625,8 +619,7 @@ namespace ObmeTor
                         ref HttpResponseMessage response, ref CancellationToken token, ref TaskAwaiter<AzureResp> resultAwaiter, 
                         ref string result, ref Exception error, ref RequestStateMachine machine)
                 {
-                    Exception ex = caught;
-                    error = ex;
+                    error = caught;
                     machine.State = -2;
                     // Setting the exception completes the returned task as faulted. The machine
                     // then leaves without rethrowing.
@@ -641,14 +634,11 @@ namespace ObmeTor
                         ref HttpResponseMessage response, ref CancellationToken token, ref TaskAwaiter<AzureResp> resultAwaiter,
                         ref string result, ref Exception error, ref RequestStateMachine machine)
                 {
-                    ref RequestStateMachine current = ref machine;
                     // The state is written before AwaitUnsafeOnCompleted because the continuation
                     // can run at once on another thread and must find state 0 to take the send
                     // branch.
-                    int newState = 0;
-                    int stateCopy = newState;
-                    state = stateCopy;
-                    current.State = newState;
+                    state = 0;
+                    machine.State = 0;
                     // The awaiter is copied into the machine before the await. On the first
                     // suspension the machine is boxed, and only the field copy survives.
                     machine.ResponseAwaiter = responseAwaiter;
@@ -663,13 +653,10 @@ namespace ObmeTor
                         ref TaskAwaiter<HttpResponseMessage> responseAwaiter, ref HttpResponseMessage response, ref CancellationToken token, 
                         ref TaskAwaiter<AzureResp> resultAwaiter, ref string result, ref Exception error, ref RequestStateMachine machine)
                 {
-                    ref RequestStateMachine current = ref machine;
                     // State 1 marks the body read as the pending await. The resume step uses it to
                     // go to CompleteRead.
-                    int newState = 1;
-                    int stateCopy = newState;
-                    state = stateCopy;
-                    current.State = newState;
+                    state = 1;
+                    machine.State = 1;
                     machine.ResultAwaiter = resultAwaiter;
                     machine.Builder.AwaitUnsafeOnCompleted<TaskAwaiter<AzureResp>, RequestStateMachine>(ref resultAwaiter, ref machine);
                     leaveStep = 28;
@@ -707,19 +694,14 @@ namespace ObmeTor
                         ref string result, ref Exception error,
                         ref RequestStateMachine machine)
                 {
-                    TaskAwaiter<AzureResp> pendingAwaiter = machine.ResultAwaiter;
-                    resultAwaiter = pendingAwaiter;
+                    resultAwaiter = machine.ResultAwaiter;
                     // This clears the stored awaiter for the same reason as in CompleteSend.
                     machine.ResultAwaiter = default(TaskAwaiter<AzureResp>);
-                    ref RequestStateMachine current = ref machine;
-                    int newState = -1;
-                    int stateCopy = newState;
-                    state = stateCopy;
-                    current.State = newState;
+                    state = -1;
+                    machine.State = -1;
                     // GetResult rethrows any JSON or read failure. A null AzureResp would throw
                     // here instead of returning null.
-                    string responseResult = resultAwaiter.GetResult().ResponseResult;
-                    result = responseResult;
+                    result = resultAwaiter.GetResult().ResponseResult;
                     leaveStep = 28;
                     resumeStep = 22;
                 }
@@ -744,8 +726,7 @@ namespace ObmeTor
                 {
                     // This is reached only when the read completed synchronously, so the awaiter
                     // is the local one and no state change is needed.
-                    string responseResult = resultAwaiter.GetResult().ResponseResult;
-                    result = responseResult;
+                    result = resultAwaiter.GetResult().ResponseResult;
                     leaveStep = 28;
                     resumeStep = 22;
                 }
