@@ -77,7 +77,7 @@ namespace ObmeTor
 
             var combinedPolicy = retryPolicy.WrapAsync(circuitBreakerPolicy);
 
-            AzureResp res = await combinedPolicy.ExecuteAsync(async () =>
+            return await combinedPolicy.ExecuteAsync(async () =>
             {
                 var content = new StringContent(requestJson, Encoding.UTF8, "application/json");
                 using var client = new HttpClient();
@@ -86,8 +86,6 @@ namespace ObmeTor
                 // deserialize as AzureResp or this attempt throws.
                 return await response.Content.ReadFromJsonAsync<AzureResp>();
             });
-
-            return res;
         }
     }
 }
